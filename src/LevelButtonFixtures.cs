@@ -1,0 +1,45 @@
+using UnityEngine;
+
+
+public class LevelButtonFixtures : MonoBehaviour
+{
+
+
+
+	public Transform openTransform;
+	public Transform loackedTransform;
+	public SpriteRenderer[] starsComp;
+	public Sprite sadStar;
+	public Sprite[] stars;
+
+	void Start ()
+	{
+		
+	}
+
+
+	void Update ()
+	{
+		
+	}
+
+	/// <summary>
+	/// Resets every slot to the sad star and then fills the first star slots. starsComp must be at
+	/// least as long as stars, and star must not exceed stars.Length.
+	/// </summary>
+	public void SetStar (int star)
+	{
+		for (int i = 0; i < stars.Length; i++) {
+			starsComp [i].sprite = sadStar;
+
+		}
+		for (int i = 0; i < star; i++) {
+			starsComp [i].sprite = stars [i];
+		}
+	}
+
+	public void OnButtonClick ()
+	{
+		
+	}
+}
