@@ -73,10 +73,8 @@ public class Level7 : BaseLevel
     {
         base.Start ();
 
-        // Only the big kit counts toward completion. smallKit is never bound, registered or
-        // scattered here, so any small pieces can neither finish the level nor be dropped into a
-        // slot.
-        totalKitCnt = bigKit.Length*1;
+        // Both kits count toward completion.
+        totalKitCnt = bigKit.Length + smallKit.Length;
 
         int ctr = 0;
 
@@ -92,6 +90,19 @@ public class Level7 : BaseLevel
             // where a missed drop returns it.
             item.transform.position += -Vector3.up*Random.Range(0f,1f) + Vector3.right*Random.Range(3f,4f);
             bigKitNewPos.Add("B"+ (ctr + 1),item.transform.position);
+            ctr++;
+        }
+
+        ctr = 0;
+
+        // The small kit is bound the same way, with keys "S1", "S2" and so on.
+        foreach(tk2dUIItem item in smallKit)
+        {
+            item.OnDownUIItem += OnSmallKitDown;
+            smallKitPos.Add ("S"+ (ctr + 1), item.transform.position);
+            smallKitPosState.Add ("S"+ (ctr + 1), false);
+            item.transform.position += -Vector3.up*Random.Range(0f,1f) + Vector3.right*Random.Range(3f,4f);
+            smallKitNewPos.Add("S"+ (ctr + 1),item.transform.position);
             ctr++;
         }
     }
@@ -124,7 +135,7 @@ public class Level7 : BaseLevel
                 OnItemRelease(currentSelectedItem.GetComponent<ItemData>().stringData,currentSelectedItem.GetComponent<ItemData>().boolData);
             }
 
-            // This check runs every frame while the game runs, and it ends the level once all big
+            // This check runs every frame while the game runs, and it ends the level once all
             // pieces are placed.
             if(placedKitCnt == totalKitCnt)
             {

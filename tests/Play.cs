@@ -51,6 +51,69 @@ public static class Play
 		return level;
 	}
 
+	// The level in scene n over the in-game UI, filled by fill and started as Continue starts it.
+	public static T Level<T> (int n, Action<T> fill) where T : BaseLevel, new()
+	{
+		T level = null;
+		Load (n, () => {
+			Scenes.Common ("Level " + n, "", "");
+			level = Scenes.Add<T> ("Level" + n);
+			fill (level);
+		});
+		Events.RaiseOnStartGame ();
+		return level;
+	}
+
+	// A template that Instantiate copies.
+	public static GameObject Prefab<T> (string name) where T : Component, new()
+	{
+		GameObject p = Engine.Prefab (Scenes.Make (name));
+		p.AddComponent<T> ();
+		return p;
+	}
+
+	public static GameObject Make (string name, float x, float y, Transform parent = null)
+	{
+		GameObject go = Scenes.Make (name, parent);
+		go.transform.position = new Vector3 (x, y, 0);
+		return go;
+	}
+
+	public static T Add<T> (string name, float x, float y, Transform parent = null) where T : Component, new()
+	{
+		return Make (name, x, y, parent).AddComponent<T> ();
+	}
+
+	public static List<GameObject> FindAll (string name)
+	{
+		return Engine.objects.FindAll (go => go.name == name && !go.prefab);
+	}
+
+	// A button pressed, dragged to a point and released, as the touch layer does.
+	public static void Drop (tk2dUIItem item, Vector3 at)
+	{
+		item.Press ();
+		item.transform.position = at;
+		item.Release ();
+	}
+
+	// A finger put down at a point while press runs, then lifted a frame later.
+	public static void Drag (Vector3 at, Action press)
+	{
+		Finger (at);
+		press ();
+		Engine.Step ();
+		Finger (null);
+		Engine.Step ();
+	}
+
+	public static void Until (Func<bool> condition)
+	{
+		for (int i = 0; i < 10000 && !condition (); i++) {
+			Engine.Step ();
+		}
+	}
+
 	public static void Win15 (Level15 level)
 	{
 		InGameUIManager.Instance.OnClickToCont ();
