@@ -178,7 +178,7 @@ public class Level16 : BaseLevel
 
 		if(targetPos.Equals(solarPanelSpawnPoint.position))
 		{
-			Destroy(currentSolarPanel);
+			Destroy(source.gameObject);
 		}
 	}
 

@@ -200,9 +200,8 @@ public class Level23 : BaseLevel
 			}
 			yield return 0;
 		}
-		// This destroys whichever cup is current when the slide finishes, not necessarily
-		// `source`.
-		Destroy(currentMug);
+		// The cup that slid is destroyed once it arrives.
+		Destroy(source.gameObject);
 	}
 
 	public void OnMugDown ()
