@@ -11,10 +11,14 @@ public class LevelButtonFixtures : MonoBehaviour
 	public SpriteRenderer[] starsComp;
 	public Sprite sadStar;
 	public Sprite[] stars;
+	public int level;
 
 	void Start ()
 	{
-		
+		bool isOpen = DataManager.Instance.GetLevelState (level) == 1;
+		openTransform.gameObject.SetActive (isOpen);
+		loackedTransform.gameObject.SetActive (!isOpen);
+		SetStar (DataManager.Instance.GetLevelStars (level));
 	}
 
 
@@ -40,6 +44,9 @@ public class LevelButtonFixtures : MonoBehaviour
 
 	public void OnButtonClick ()
 	{
-		
+		if (DataManager.Instance.GetLevelState (level) == 1) {
+			DataManager.currentLevel = level;
+			Application.LoadLevel (level);
+		}
 	}
 }
