@@ -87,13 +87,8 @@ public class LaterLevelTests
 		Level16 level = Play.Level<Level16> (16, l => {
 			l.levelIsTimeBase = true;
 			l.levelTime = 30;
-			GameObject panel = Scenes.Make ("Panel");
-			Scenes.Add<SpriteRenderer> ("Sprite", panel.transform);
-			l.solarPanelPrefab = Engine.Prefab (panel);
-			l.solarPanelRefTransform = Scenes.Make ("Slots").transform;
-			for (int i = 0; i < 3; i++) {
-				slots.Add (Play.Make ("" + (i + 1), -4 + 4 * i, 3, l.solarPanelRefTransform).transform);
-			}
+			l.solarPanelPrefab = Play.Panel ();
+			l.solarPanelRefTransform = Play.Slots (slots, 3, 4);
 			l.solarPanelSpawnPoint = Play.Make ("Spawn", 0, -4).transform;
 			l.placeSound = Scenes.Sound ("Place");
 		});

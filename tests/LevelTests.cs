@@ -60,13 +60,8 @@ public class LevelTests
 		Level2 level = Play.Level<Level2> (2, l => {
 			l.levelIsTimeBase = true;
 			l.levelTime = 20;
-			GameObject panel = Scenes.Make ("Panel");
-			Scenes.Add<SpriteRenderer> ("Sprite", panel.transform);
-			l.solarPanelPrefab = Engine.Prefab (panel);
-			l.solarPanelRefTransform = Scenes.Make ("Slots").transform;
-			for (int i = 0; i < 8; i++) {
-				slots.Add (Play.Make ("" + (i + 1), -7 + 2 * i, 3, l.solarPanelRefTransform).transform);
-			}
+			l.solarPanelPrefab = Play.Panel ();
+			l.solarPanelRefTransform = Play.Slots (slots, 8, 2);
 			l.solarPanelSpawnPoint = Play.Make ("Spawn", 0, -4).transform;
 			l.dropSound = Scenes.Sound ("Drop");
 		});

@@ -84,6 +84,24 @@ public static class Play
 		return Make (name, x, y, parent).AddComponent<T> ();
 	}
 
+	// A solar panel template whose first child holds its sprite.
+	public static GameObject Panel ()
+	{
+		GameObject panel = Scenes.Make ("Panel");
+		Scenes.Add<SpriteRenderer> ("Sprite", panel.transform);
+		return Engine.Prefab (panel);
+	}
+
+	// Slots named "1" to count in a row, under the parent that is returned.
+	public static Transform Slots (List<Transform> slots, int count, float spacing)
+	{
+		Transform parent = Scenes.Make ("Slots").transform;
+		for (int i = 0; i < count; i++) {
+			slots.Add (Make ("" + (i + 1), (i - count / 2) * spacing, 3, parent).transform);
+		}
+		return parent;
+	}
+
 	public static List<GameObject> FindAll (string name)
 	{
 		return Engine.objects.FindAll (go => go.name == name && !go.prefab);
