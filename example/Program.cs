@@ -40,13 +40,8 @@ public static class Program
 		}
 		Engine.Run (6);
 
-		int shown = 0;
-		for (int i = 0; i < ui.starsComp.Length; i++)
-		{
-			shown += ui.starsComp [i].sprite == ui.stars [i] ? 1 : 0;
-		}
 		Console.WriteLine ("Score: " + ui.score.text);
-		Console.WriteLine ("Stars shown: " + shown);
+		Console.WriteLine ("Stars shown: " + Scenes.StarsShown (ui));
 		Console.WriteLine ("Rate-us prompt shown: " + (DataManager.Instance.rateUsView.gameObject.activeSelf ? "yes" : "no"));
 		Console.WriteLine ("Open levels: " + OpenLevels ());
 		return 0;

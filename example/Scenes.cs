@@ -67,6 +67,17 @@ public static class Scenes
 		return ui;
 	}
 
+	// The stars that the result panel shows.
+	public static int StarsShown (InGameUIManager ui)
+	{
+		int shown = 0;
+		for (int i = 0; i < ui.starsComp.Length; i++)
+		{
+			shown += ui.starsComp [i].sprite == ui.stars [i] ? 1 : 0;
+		}
+		return shown;
+	}
+
 	// A view with a text at each path under it.
 	static BaseView View (string name, Transform parent, params string[] texts)
 	{

@@ -28,7 +28,7 @@ public class InGameUITests
 		Assert.Equal (new int[] { 15, 3, 1000 }, Play.results [0]);
 		Assert.True (ui.infoView.gameObject.activeSelf);
 		Assert.Equal ("1000/1000", ui.score.text);
-		Assert.Equal (3, Play.StarsShown (ui));
+		Assert.Equal (3, Scenes.StarsShown (ui));
 		Assert.Contains (Play.Text (ui.infoView, "Analytics"), ui.analytics);
 		Assert.Equal (3, DataManager.Instance.GetLevelStars (15));
 		Assert.Equal (1000, DataManager.Instance.GetLevelScore (15));

@@ -142,15 +142,6 @@ public static class Play
 		Engine.Run (6);
 	}
 
-	public static int StarsShown (InGameUIManager ui)
-	{
-		int shown = 0;
-		for (int i = 0; i < ui.starsComp.Length; i++) {
-			shown += ui.starsComp [i].sprite == ui.stars [i] ? 1 : 0;
-		}
-		return shown;
-	}
-
 	public static string Text (BaseView view, string path)
 	{
 		return view.transform.Find (path).GetComponent<tk2dTextMesh> ().text;
