@@ -35,6 +35,12 @@ public class Level22 : BaseLevel
 		mug.OnRelease += OnMugRelease;
 	}
 
+	public override void OnDisable ()
+	{
+		base.OnDisable ();
+		Events.OnTriggerEnter -= OnItemTriggered;
+	}
+
 	public override void Update ()
 	{
 		base.Update ();

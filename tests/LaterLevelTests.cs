@@ -146,7 +146,7 @@ public class LaterLevelTests
 
 		tk2dUIItem tree = level.trees [0];
 		tree.Press ();
-		Assert.False (tree.GetComponentInChildren<SpriteRenderer> ().enabled);
+		Assert.False (tree.gameObject.GetComponentInChildren<SpriteRenderer> ().enabled);
 		Engine.Run (0.3f);
 		Assert.True (tree == null);
 		Assert.True (level.childHouses [1].position == new Vector3 (0, -4, 0));
@@ -343,6 +343,8 @@ public class LaterLevelTests
 	{
 		List<GameObject> items = new List<GameObject> ();
 		Level22 level = Play.Level<Level22> (22, l => {
+			level = l;
+			items.Clear ();
 			l.totalNepkin = 2;
 			l.totalMug = 1;
 			l.nepkin = Play.Add<tk2dUIItem> ("NapkinButton", -4, -4);
@@ -357,6 +359,11 @@ public class LaterLevelTests
 				items.Add (item);
 			}
 		});
+		Engine.Run (1);
+		InGameUIManager.Instance.OnPause ();
+		InGameUIManager.Instance.OnRetry ();
+		Engine.Step ();
+		InGameUIManager.Instance.OnClickToCont ();
 		tk2dUIItem[] buttons = { level.nepkin, level.nepkin, level.mug };
 		for (int i = 0; i < 3; i++) {
 			if (i != 1) {
@@ -371,7 +378,7 @@ public class LaterLevelTests
 		Engine.Run (0.4f);
 		Assert.Empty (Play.results);
 		Engine.Run (0.2f);
-		Assert.Equal (new int[] { 22, 2, 666 }, Play.results [0]);
+		Assert.Equal (new int[] { 22, 2, 666 }, Assert.Single (Play.results));
 	}
 
 	[Fact]

@@ -120,7 +120,7 @@ public class LevelTests
 			Engine.Step ();
 			Assert.True (balloon == null);
 		}
-		Assert.True (level.blade.transform.eulerAngles.z > 0);
+		Assert.False (level.blade.transform.right == Vector3.right);
 		Assert.True (level.powerMeter.transform.GetChild (4).gameObject.activeSelf);
 		Assert.Equal (new int[] { 3, 3, 1000 }, Play.results [0]);
 	}

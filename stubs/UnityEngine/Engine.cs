@@ -333,8 +333,8 @@ namespace UnityEngine
 		{
 			Vector3 sa = a.transform.lossyScale;
 			Vector3 sb = b.transform.lossyScale;
-			Vector3 ca = a.transform.position + new Vector3 (a.center.x * sa.x, a.center.y * sa.y, a.center.z * sa.z);
-			Vector3 cb = b.transform.position + new Vector3 (b.center.x * sb.x, b.center.y * sb.y, b.center.z * sb.z);
+			Vector3 ca = a.transform.position;
+			Vector3 cb = b.transform.position;
 			return Math.Abs (ca.x - cb.x) * 2 < Math.Abs (a.size.x * sa.x) + Math.Abs (b.size.x * sb.x)
 				&& Math.Abs (ca.y - cb.y) * 2 < Math.Abs (a.size.y * sa.y) + Math.Abs (b.size.y * sb.y)
 				&& Math.Abs (ca.z - cb.z) * 2 < Math.Abs (a.size.z * sa.z) + Math.Abs (b.size.z * sb.z);

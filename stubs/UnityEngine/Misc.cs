@@ -155,18 +155,13 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		bool playing;
-
-		public bool isPlaying { get { return playing; } }
 
 		public void Play ()
 		{
-			playing = true;
 		}
 
 		public void Stop ()
 		{
-			playing = false;
 		}
 	}
 
@@ -196,7 +191,6 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 		public bool isTrigger;
 	}

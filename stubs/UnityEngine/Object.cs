@@ -28,11 +28,6 @@ namespace UnityEngine
 			return !(a == b);
 		}
 
-		public static implicit operator bool (Object o)
-		{
-			return o != null;
-		}
-
 		public override bool Equals (object other)
 		{
 			return base.Equals (other);
@@ -168,11 +163,6 @@ namespace UnityEngine
 		public T GetComponent<T> ()
 		{
 			return gameObject.GetComponent<T> ();
-		}
-
-		public T GetComponentInChildren<T> ()
-		{
-			return gameObject.GetComponentInChildren<T> ();
 		}
 	}
 
@@ -311,8 +301,6 @@ namespace UnityEngine
 		{
 			return Find (name);
 		}
-
-		public Vector3 eulerAngles { get { return new Vector3 (0, 0, angle); } }
 
 		public Vector3 right {
 			get {

@@ -64,16 +64,6 @@ namespace UnityEngine
 			return new Vector3 (a.x * d, a.y * d, a.z * d);
 		}
 
-		public static Vector3 operator * (float d, Vector3 a)
-		{
-			return a * d;
-		}
-
-		public static Vector3 operator / (Vector3 a, float d)
-		{
-			return new Vector3 (a.x / d, a.y / d, a.z / d);
-		}
-
 		// Equal within a small tolerance, as the engine compares positions and scales.
 		public static bool operator == (Vector3 a, Vector3 b)
 		{
@@ -110,11 +100,6 @@ namespace UnityEngine
 		{
 			t = Mathf.Clamp01 (t);
 			return a + (b - a) * t;
-		}
-
-		public override string ToString ()
-		{
-			return "(" + x.ToString ("F2") + ", " + y.ToString ("F2") + ", " + z.ToString ("F2") + ")";
 		}
 	}
 

@@ -55,7 +55,6 @@ public class tk2dCameraAnchor : MonoBehaviour
 	tk2dBaseSprite.Anchor anchorPoint;
 
 	public Camera AnchorCamera {
-		get { return anchorCamera; }
 		set {
 			anchorCamera = value;
 			UpdateAnchor ();
@@ -63,7 +62,6 @@ public class tk2dCameraAnchor : MonoBehaviour
 	}
 
 	public tk2dBaseSprite.Anchor AnchorPoint {
-		get { return anchorPoint; }
 		set {
 			anchorPoint = value;
 			UpdateAnchor ();
