@@ -317,14 +317,16 @@ namespace UnityEngine
 
 		static void Touch (KeyValuePair<BoxCollider, BoxCollider> pair, string message)
 		{
-			foreach (Component c in pair.Key.gameObject.components.ToArray ()) {
+			Touch (pair.Key, message, pair.Value);
+			Touch (pair.Value, message, pair.Key);
+		}
+
+		// Tells each live script on box's object that it touched other.
+		static void Touch (BoxCollider box, string message, BoxCollider other)
+		{
+			foreach (Component c in box.gameObject.components.ToArray ()) {
 				if (c is MonoBehaviour && !c.destroyed) {
-					Call ((MonoBehaviour)c, message, pair.Value);
-				}
-			}
-			foreach (Component c in pair.Value.gameObject.components.ToArray ()) {
-				if (c is MonoBehaviour && !c.destroyed) {
-					Call ((MonoBehaviour)c, message, pair.Key);
+					Call ((MonoBehaviour)c, message, other);
 				}
 			}
 		}
