@@ -106,9 +106,7 @@ public class Level1 : BaseLevel
 		spitEndTime = Time.time;
 		bendedManSprite.SetActive(false);
 		standingManSprite.SetActive(true);
-		// Compares the spit count to the 3-second threshold, not to brushSpitTimes, so the loop
-		// ends after the fourth spit.
-		if(currentSpit <= brushSpitingTimeThreshold)
+		if(currentSpit < brushSpitTimes)
 		{
 			StartCoroutine(StartSpiting());
 		}

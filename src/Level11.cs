@@ -148,6 +148,7 @@ public class Level11 : BaseLevel
 		{
 			peopleInAnCar++;
 			totalPeopleInCar += 1;
+			uiItem.OnReleaseUIItem -= OnManRelease;
 			StartCoroutine(SnapToPostion(uiItem.transform, car.position, 0.5f, true, true));
 		}
 		else

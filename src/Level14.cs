@@ -96,13 +96,14 @@ public class Level14 : BaseLevel
 		food.GetComponent<tk2dUIItem>().OnDownUIItem += OnDownFood;
 		food.GetComponent<tk2dUIItem>().OnReleaseUIItem += OnReleaseFood;
 		
-		// After the 15th item the level ends at once, so it gets no time to be sorted.
+		// After the 15th item the level ends one throw later, so it too can be sorted.
 		if(foodGenerated < foodToGenerate)
 		{
 			StartCoroutine("ThrowFood");
 		}
 		else
 		{
+			yield return new WaitForSeconds(foodGenerateThreshold);
 			OnLevelOver();
 		}
 	}
@@ -131,8 +132,7 @@ public class Level14 : BaseLevel
 			}
 			yield return 0;
 		}
-		// If source was destroyed, this still reaches it through the destroyed reference.
-		if(needToDestroy)
+		if(needToDestroy && source != null)
 		{
 			Destroy(source.gameObject);
 		}
@@ -151,6 +151,7 @@ public class Level14 : BaseLevel
 		{
 			GameObject ps = Instantiate(ws, pos.position, Quaternion.identity) as GameObject;
 			Destroy(ps, 0.5f);
+			uiItem.OnReleaseUIItem -= OnReleaseFood;
 			StartCoroutine(SnapToPostion(uiItem.transform, refrigaratorPoints[0].position, 0.5f, true, true));
 			placeSound.Play();
 			sound.Play(1);
@@ -160,6 +161,7 @@ public class Level14 : BaseLevel
 			GameObject ps = Instantiate(rs, pos.position, Quaternion.identity) as GameObject;
 			Destroy(ps, 0.5f);
 			validFoodCount++;
+			uiItem.OnReleaseUIItem -= OnReleaseFood;
 			StartCoroutine(SnapToPostion(uiItem.transform, refrigaratorPoints[1].position, 0.5f, true, true));
 			placeSound.Play();
 			sound.Play(0);

@@ -139,7 +139,7 @@ public class Level2 : BaseLevel {
         }
 
         // The level ends only after the last panel finishes snapping.
-        if(solarPlaced == totalSolar) {
+        if(solarPlaced == totalSolar && isGameRunning) {
             OnLevelOver();
         }
     }

@@ -192,6 +192,7 @@ public class Level20 : BaseLevel
 	{
 		if(isGameRunning)
 		{
+			StopGame();
 			OnLevelOver();
 		}
 	}

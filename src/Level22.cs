@@ -161,8 +161,12 @@ public class Level22 : BaseLevel
 		StartCoroutine(Blink(trans, 0.3f));
 		StartCoroutine(Blink(other, 0.3f));
 		yield return new WaitForSeconds(0.5f);
-		// Scoring happens after the blink, so items collected during this half second still count.
-		OnLevelOver();
+		// Scoring happens after the blink, so items collected during this half second still count,
+		// unless the level has already ended.
+		if (isGameRunning)
+		{
+			OnLevelOver();
+		}
 	}
 
 	IEnumerator StartBlink ()

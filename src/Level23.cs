@@ -105,6 +105,7 @@ public class Level23 : BaseLevel
 		if (Vector3.Distance(manClone.transform.position, currentMug.transform.position) <= 1.5f)
 		{
 			reusableMugCnt ++;
+			needToGiveCup = false;
 			thanksSound.Play();
 			StartCoroutine(SnapToPostion(currentMug.transform, manClone.transform.position, 0.2f, true));
 			manClone.GetComponent<Man>().DisplayReusableCup();
@@ -159,8 +160,9 @@ public class Level23 : BaseLevel
 			// Range(0, 1) on integers always returns 0, so the next person appears immediately.
 			StartCoroutine("StartGeneratingMans", UnityEngine.Random.Range(0, 1));
 		}
-		else
+		else if (isGameRunning)
 		{
+			StopGame();
 			OnLevelOver();
 		}
 	}

@@ -161,9 +161,9 @@ public class Level3 : BaseLevel
 		noOfBaloons ++;
 		blade.speed += bladeSpeedIncreaseThreshold;
 		// The cast applies to the speed before the division, so the meter moves one level for
-		// every 21 units of blade speed. That takes 105 pops at the default 0.2 increase if the
+		// every 2 units of blade speed. That takes 10 pops at the default 0.2 increase if the
 		// blade starts at zero.
-		powerMeter.SetPowerLevel((int)blade.speed/21);
+		powerMeter.SetPowerLevel((int)blade.speed/2);
 		GameObject obj = (GameObject)Instantiate(balloonPopPrefab, uiItem.transform.position, Quaternion.identity);
 		ballonPopSound.Play();
 		Destroy(obj, 0.2f);

@@ -183,6 +183,7 @@ public class Level4 : BaseLevel
 		if (Vector3.Distance(uiItem.transform.position, recyclePoint.position) <= 2f)
 		{
 			wasteEnergy ++;
+			uiItem.OnReleaseUIItem -= OnReleaseWaste;
 			// Four pieces of waste raise the meter by one level, and the count goes back to zero.
 			if (wasteEnergy == 4)
 			{
@@ -207,6 +208,7 @@ public class Level4 : BaseLevel
 		if (Vector3.Distance(uiItem.transform.position, recyclePoint.position) <= 2f)
 		{
 			dungEnergy ++;
+			uiItem.OnReleaseUIItem -= OnReleaseDung;
 			// Dung is worth more than waste: three pieces raise the meter by one level.
 			if (dungEnergy == 3)
 			{

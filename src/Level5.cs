@@ -184,11 +184,11 @@ public class Level5 : BaseLevel
 			for (int i = 0; i < 3; i ++)
 			{
 				// A release near any gas point counts, but each bowl always snaps to its own
-				// point. A bowl released again counts again, so bowlCnt can reach 3 without all
-				// three bowls being placed.
+				// point. A placed bowl no longer answers releases, so it counts once.
 				if (Vector3.Distance(uiItem.transform.position, gasPoints[i].position) <= 3f)
 				{
 					StartCoroutine(SnapToPostion(bowl1.transform, gasPoints[0].position, 0.5f));
+					uiItem.OnReleaseUIItem -= OnBowlRelease;
 					bowlCnt ++;
 					// Placing the bowls is the first phase, and it only counts while no phase is
 					// done yet.
@@ -207,6 +207,7 @@ public class Level5 : BaseLevel
 				if (Vector3.Distance(uiItem.transform.position, gasPoints[i].position) <= 3f)
 				{
 					StartCoroutine(SnapToPostion(bowl2.transform, gasPoints[1].position, 0.5f));
+					uiItem.OnReleaseUIItem -= OnBowlRelease;
 					bowlCnt ++;
 					if(bowlCnt == 3 && cnt == 0)
 					{
@@ -223,6 +224,7 @@ public class Level5 : BaseLevel
 				if (Vector3.Distance(uiItem.transform.position, gasPoints[i].position) <= 3f)
 				{
 					StartCoroutine(SnapToPostion(bowl3.transform, gasPoints[2].position, 0.5f));
+					uiItem.OnReleaseUIItem -= OnBowlRelease;
 					bowlCnt ++;
 					if(bowlCnt == 3 && cnt == 0)
 					{
@@ -243,6 +245,7 @@ public class Level5 : BaseLevel
 			if (Vector3.Distance(uiItem.transform.position, bowl1.transform.position) <= 3f)
 			{
 				StartCoroutine(SnapToPostion(bowl1Cap.transform, bowl1.transform.position, 0.5f));
+				uiItem.OnReleaseUIItem -= OnBowlCapRelease;
 				lidSound.Play();
 				capCount ++;
 				// The lids count as the second phase only after the bowls phase has been counted.
@@ -257,6 +260,7 @@ public class Level5 : BaseLevel
 			if (Vector3.Distance(uiItem.transform.position, bowl2.transform.position) <= 3f)
 			{
 				StartCoroutine(SnapToPostion(bowl2Cap.transform, bowl2.transform.position, 0.5f));
+				uiItem.OnReleaseUIItem -= OnBowlCapRelease;
 				lidSound.Play();
 				capCount ++;
 				if(capCount == 3 && cnt == 1)
@@ -270,6 +274,7 @@ public class Level5 : BaseLevel
 			if (Vector3.Distance(uiItem.transform.position, bowl3.transform.position) <= 3f)
 			{
 				StartCoroutine(SnapToPostion(bowl3Cap.transform, bowl3.transform.position, 0.5f));
+				uiItem.OnReleaseUIItem -= OnBowlCapRelease;
 				lidSound.Play();
 				capCount ++;
 				if(capCount == 3 && cnt == 1)

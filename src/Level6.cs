@@ -325,8 +325,9 @@ public class Level6 : BaseLevel
                 // Every drop onto a bin counts toward the total, right or wrong, so the level ends
                 // after each item has been dropped once, whatever the score.
                 totalItemRecycled++;
-                // This coroutine destroys the item once the fade completes, so the item cannot be
-                // dropped twice and inflate the count.
+                // The item no longer answers releases, and this coroutine destroys it once the
+                // fade completes, so it cannot be dropped twice and inflate the count.
+                uiItem.OnReleaseUIItem -= OnItemRelease;
                 StartCoroutine(SnapToPostion(uiItem.transform,bin.position,.5f,true));
                 dropSound.Play();
                 // The flag is the only record of a right answer in this drop. It must be reset

@@ -57,7 +57,9 @@ public class LaterLevelTests
 		Engine.Run (1.5f);
 		Assert.Empty (Play.FindAll ("Food(Clone)"));
 		Engine.Step ();
-		Play.Drop (Play.FindAll ("Food(Clone)") [0].GetComponent<tk2dUIItem> (), new Vector3 (-6, 2, 0));
+		tk2dUIItem first = Play.FindAll ("Food(Clone)") [0].GetComponent<tk2dUIItem> ();
+		Play.Drop (first, new Vector3 (-6, 2, 0));
+		Play.Drop (first, new Vector3 (6, 2, 0));
 		Assert.Same (level.sound.clips [1], said.clip);
 		Assert.Single (Play.FindAll ("Wrong(Clone)"));
 
@@ -76,8 +78,8 @@ public class LaterLevelTests
 				}
 			}
 		}
-		Assert.Equal (14, thrown);
-		Assert.Equal (new int[] { 14, 3, 866 }, Play.results [0]);
+		Assert.Equal (15, thrown);
+		Assert.Equal (new int[] { 14, 3, 933 }, Play.results [0]);
 	}
 
 	[Fact]
@@ -296,6 +298,9 @@ public class LaterLevelTests
 		level.computerUiItem.Press ();
 		Play.Add<ItemData> ("Animation", 0, 0).AnimationOver ();
 		Assert.Equal (new int[] { 20, 0, 100 }, Play.results [0]);
+		Play.Until (() => level.postMans [2].isDelivered);
+		Engine.Step ();
+		Assert.Single (Play.results);
 	}
 
 	[Fact]
@@ -420,6 +425,7 @@ public class LaterLevelTests
 				Engine.Step ();
 				handed++;
 				Assert.True (waiting.reusableCup.activeSelf && !waiting.simpleCup.activeSelf);
+				Play.Drag (waiting.transform.position, level.OnMugDown);
 			} else if (waiting != null && handed < 7) {
 				Play.Drag (waiting.transform.position, level.OnMugDown);
 				handed++;

@@ -39,7 +39,7 @@ public class LevelTests
 		level.OnWaterNull ();
 		Assert.True (level.waterOnSprite.activeSelf);
 
-		for (int spit = 0; spit < 4; spit++) {
+		for (int spit = 0; spit < 5; spit++) {
 			Play.Until (() => !level.bendedManSprite.activeSelf && level.waterOnSprite.activeSelf);
 			Engine.Run (0.5f);
 			level.OnWaterNull ();
@@ -50,7 +50,7 @@ public class LevelTests
 		Assert.Empty (Play.results);
 		Engine.Run (0.2f);
 		Assert.Equal (new int[] { 1, 3, int.Parse (score) }, Play.results [0]);
-		Assert.InRange (Play.results [0] [2], 745, 755);
+		Assert.InRange (Play.results [0] [2], 930, 945);
 	}
 
 	[Fact]
@@ -104,9 +104,8 @@ public class LevelTests
 			l.bottomPosisiton = Scenes.Add<tk2dCameraAnchor> ("Bottom");
 			l.leftPosisiton = Scenes.Add<tk2dCameraAnchor> ("Left");
 			l.rightPosisiton = Scenes.Add<tk2dCameraAnchor> ("Right");
-			l.bladeSpeedIncreaseThreshold = 21;
 		});
-		for (int pop = 1; pop <= 5; pop++) {
+		for (int pop = 1; Play.results.Count == 0; pop++) {
 			Play.Until (() => Play.FindAll ("Balloon(Clone)").Count > 0);
 			Transform balloon = Play.FindAll ("Balloon(Clone)") [0].transform;
 			Assert.Equal (-7f, balloon.position.y, 3);
@@ -115,14 +114,14 @@ public class LevelTests
 			Assert.True (balloon.position.y > -7f);
 
 			balloon.GetComponent<tk2dUIItem> ().Press ();
-			Assert.Equal (pop, level.powerMeter.energyLevel);
-			Assert.Equal (21f * pop, level.blade.speed);
+			Assert.Equal (0.2f * pop, level.blade.speed, 3);
+			Assert.Equal (pop >= 10, level.powerMeter.energyLevel > 0);
 			Engine.Step ();
 			Assert.True (balloon == null);
 		}
 		Assert.False (level.blade.transform.right == Vector3.right);
-		Assert.True (level.powerMeter.transform.GetChild (4).gameObject.activeSelf);
-		Assert.Equal (new int[] { 3, 3, 1000 }, Play.results [0]);
+		Assert.True (level.powerMeter.transform.GetChild (3).gameObject.activeSelf);
+		Assert.Equal (new int[] { 3, 3, 800 }, Play.results [0]);
 	}
 
 	[Fact]
@@ -160,6 +159,8 @@ public class LevelTests
 			foreach (GameObject item in Play.FindAll ("Dung(Clone)")) {
 				if (fed.Add (item)) {
 					dung++;
+					Play.Drop (item.GetComponent<tk2dUIItem> (), level.recyclePoint.position);
+					// Dropped again while it fades, it counts once.
 					Play.Drop (item.GetComponent<tk2dUIItem> (), level.recyclePoint.position);
 				}
 			}
@@ -211,11 +212,13 @@ public class LevelTests
 		}
 		for (int i = 0; i < 3; i++) {
 			Play.Drop (bowls [i], level.gasPoints [i].position + Vector3.right);
+			Play.Drop (bowls [0], level.gasPoints [0].position);
 		}
 		Engine.Run (0.6f);
 		for (int i = 0; i < 3; i++) {
 			Assert.True (bowls [i].transform.position == level.gasPoints [i].position);
 			Play.Drop (caps [i], bowls [i].transform.position + Vector3.up);
+			Play.Drop (caps [0], bowls [0].transform.position);
 		}
 		Engine.Run (0.6f);
 		for (int i = 0; i < 3 && !flamesFirst; i++) {
@@ -257,6 +260,7 @@ public class LevelTests
 		Play.Drop (level.items [0], level.bins [0].position);
 		Assert.Same (level.rightWrongSound.clips [0], said.clip);
 		Assert.Single (Play.FindAll ("Right(Clone)"));
+		Play.Drop (level.items [0], level.bins [0].position);
 
 		Play.Drop (level.items [1], level.bins [0].position);
 		Assert.Same (level.rightWrongSound.clips [1], said.clip);
@@ -352,6 +356,7 @@ public class LevelTests
 			}
 		});
 		Engine.Run (3);
+		Play.Drop (level.mans [0], level.car.position);
 		for (int i = 0; i < 6; i++) {
 			Play.Drop (level.mans [i], level.car.position);
 		}
