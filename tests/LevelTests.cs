@@ -86,7 +86,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Level3BalloonsRiseFromBelowAndEachPopSpeedsTheBladeAndFillsTheMeter ()
+	public void Level3BalloonsRiseFromBelowAndEachPopSpeedsTheBladeAndEveryTenRaiseTheMeter ()
 	{
 		Level3 level = Play.Level<Level3> (3, l => {
 			l.levelIsTimeBase = true;
