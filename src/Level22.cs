@@ -70,33 +70,32 @@ public class Level22 : BaseLevel
 		// Integer division happens before the float conversion, so with 3 napkins and 4 mugs the
 		// factor is 1000/7 = 142, not 142.86, and the sum must not be zero.
 		float factor = 1000 / (totalNepkin + totalMug);
-		float star = Mathf.Clamp((mugTaken + nepkinTaken) * factor, 0f, 1000f);
-		int T_Star = (int)star;
-		T_Star = Mathf.Clamp(T_Star, 0, 1000);
+		int score = (int)Mathf.Clamp((mugTaken + nepkinTaken) * factor, 0f, 1000f);
+		score = Mathf.Clamp(score, 0, 1000);
 		// Truncation can leave a full collection a little short of 1000 (7 items at 142 gives
 		// 994), so anything above 950 is rounded up to full marks.
-		if(T_Star > 950)
+		if(score > 950)
 		{
-			T_Star = 1000;
+			score = 1000;
 		}
-		int T_LevelStar;
-		if(T_Star >= 700)
+		int starCount;
+		if(score >= 700)
 		{
-			T_LevelStar = 3;
+			starCount = 3;
 		}
-		else if(T_Star >= 500)
+		else if(score >= 500)
 		{
-			T_LevelStar = 2;
+			starCount = 2;
 		}
-		else if(T_Star >= 250)
+		else if(score >= 250)
 		{
-			T_LevelStar = 1;
+			starCount = 1;
 		}
 		else
 		{
-			T_LevelStar = 0;
+			starCount = 0;
 		}
-		Events.RaiseOnLevelOver(22, T_LevelStar, T_Star);
+		Events.RaiseOnLevelOver(22, starCount, score);
 	}
 
 	void OnItemTriggered (GameObject go)
@@ -171,16 +170,16 @@ public class Level22 : BaseLevel
 
 	IEnumerator StartBlink ()
 	{
-		foreach (var T_Item in neps)
+		foreach (var nep in neps)
 		{
-			StartCoroutine(Blink(T_Item, 0.25f));
+			StartCoroutine(Blink(nep, 0.25f));
 		}
 		// Napkins blink first and mugs follow 0.7 seconds later, so the player can tell the two
 		// groups apart.
 		yield return new WaitForSeconds(0.7f);
-		foreach (var T_Item in glasses)
+		foreach (var glass in glasses)
 		{
-			StartCoroutine(Blink(T_Item, 0.25f));
+			StartCoroutine(Blink(glass, 0.25f));
 		}
 	}
 

@@ -77,25 +77,25 @@ public class Level23 : BaseLevel
 	{
 		// Ten people are the most, so each cup is worth 100 points: 7 cups give 700 and three
 		// stars.
-		int T_Star = (int)Mathf.Lerp(0f, 1000f, reusableMugCnt / 10f);
-		int T_LevelStar;
-		if(T_Star >= 700)
+		int score = (int)Mathf.Lerp(0f, 1000f, reusableMugCnt / 10f);
+		int starCount;
+		if(score >= 700)
 		{
-			T_LevelStar = 3;
+			starCount = 3;
 		}
-		else if(T_Star >= 500)
+		else if(score >= 500)
 		{
-			T_LevelStar = 2;
+			starCount = 2;
 		}
-		else if(T_Star >= 250)
+		else if(score >= 250)
 		{
-			T_LevelStar = 1;
+			starCount = 1;
 		}
 		else
 		{
-			T_LevelStar = 0;
+			starCount = 0;
 		}
-		Events.RaiseOnLevelOver(23, T_LevelStar, T_Star);
+		Events.RaiseOnLevelOver(23, starCount, score);
 	}
 
 	void OnMugRelease ()

@@ -87,25 +87,25 @@ public class Level3 : BaseLevel
 		StopCoroutine("GenerateBallons");
 		// The meter level runs from 0 to 5, and each step is worth 200 points: level 4 gives 800
 		// and three stars.
-		int T_Star = (int)Mathf.Lerp(0f, 1000f, powerMeter.energyLevel / 5f);
-		int T_LevelStar;
-		if(T_Star >= 700)
+		int score = (int)Mathf.Lerp(0f, 1000f, powerMeter.energyLevel / 5f);
+		int starCount;
+		if(score >= 700)
 		{
-			T_LevelStar = 3;
+			starCount = 3;
 		}
-		else if(T_Star >= 500)
+		else if(score >= 500)
 		{
-			T_LevelStar = 2;
+			starCount = 2;
 		}
-		else if(T_Star >= 250)
+		else if(score >= 250)
 		{
-			T_LevelStar = 1;
+			starCount = 1;
 		}
 		else
 		{
-			T_LevelStar = 0;
+			starCount = 0;
 		}
-		Events.RaiseOnLevelOver(3, T_LevelStar, T_Star);
+		Events.RaiseOnLevelOver(3, starCount, score);
 	}
 
 	void InitAllReferencePoints ()

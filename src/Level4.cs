@@ -83,27 +83,27 @@ public class Level4 : BaseLevel
 		cow.Stop();
 		stoveOn.Stop();
 		drop.Stop();
-		int T_Star = (int)Mathf.Lerp(0f, 1000f, powerMeter.energyLevel / 5f);
-		int T_LevelStar;
-		if(T_Star >= 700)
+		int score = (int)Mathf.Lerp(0f, 1000f, powerMeter.energyLevel / 5f);
+		int starCount;
+		if(score >= 700)
 		{
-			T_LevelStar = 3;
+			starCount = 3;
 		}
-		else if(T_Star >= 500)
+		else if(score >= 500)
 		{
-			T_LevelStar = 2;
+			starCount = 2;
 		}
-		else if(T_Star >= 250)
+		else if(score >= 250)
 		{
-			T_LevelStar = 1;
+			starCount = 1;
 		}
 		else
 		{
-			T_LevelStar = 0;
+			starCount = 0;
 		}
 		// This also stops the cow sound loop and any fades still running on dropped items.
 		StopAllCoroutines();
-		Events.RaiseOnLevelOver(4, T_LevelStar, T_Star);
+		Events.RaiseOnLevelOver(4, starCount, score);
 	}
 
 	void StartThrowingWaste ()

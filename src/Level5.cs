@@ -119,26 +119,26 @@ public class Level5 : BaseLevel
 		float factor = Mathf.Clamp(((levelTime - (gameTime - 10)) / levelTime), 0f, 1f);
 		// cnt is the number of phases finished in order, from 0 to 3. Three phases give 1002,
 		// which is clamped to 1000.
-		int T_Star = Mathf.Clamp(334 * cnt, 0, 1000);
-		T_Star = (int)(T_Star * factor);
-		int T_LevelStar;
-		if(T_Star >= 700)
+		int score = Mathf.Clamp(334 * cnt, 0, 1000);
+		score = (int)(score * factor);
+		int starCount;
+		if(score >= 700)
 		{
-			T_LevelStar = 3;
+			starCount = 3;
 		}
-		else if(T_Star >= 500)
+		else if(score >= 500)
 		{
-			T_LevelStar = 2;
+			starCount = 2;
 		}
-		else if(T_Star >= 250)
+		else if(score >= 250)
 		{
-			T_LevelStar = 1;
+			starCount = 1;
 		}
 		else
 		{
-			T_LevelStar = 0;
+			starCount = 0;
 		}
-		Events.RaiseOnLevelOver(5, T_LevelStar, T_Star);
+		Events.RaiseOnLevelOver(5, starCount, score);
 	}
 
 
