@@ -54,7 +54,7 @@ public class Duck : MonoBehaviour
     IEnumerator ProcessDuckSound()
     {
         // The integer Range excludes its maximum, so the wait is 1 to 4 seconds.
-        yield return new WaitForSeconds((float)(Random.Range(1, 5)));
+        yield return new WaitForSeconds(Random.Range(1, 5));
         duckSound.Play(0);
 
         // Restarting by name lets StopCoroutine by name halt the loop.

@@ -67,7 +67,7 @@ public class Level10 : BaseLevel
 		
 		// Each filled plate is worth 334, so three plates clamp to 1000.
 		int score = Mathf.Clamp(334*cnt, 0, 1000);
-		score = (int)((float)score * finalTimeFactor);
+		score = (int)(score * finalTimeFactor);
 		int starCount = 0;
 		if(score >= 700)
 		{
@@ -81,7 +81,7 @@ public class Level10 : BaseLevel
 		{
 			starCount = 1;
 		}
-		Events.RaiseOnLevelOver(10, starCount, (int)score);
+		Events.RaiseOnLevelOver(10, starCount, score);
 	}
 
 	private void OnFoodRelease(tk2dUIItem uiItem)

@@ -157,7 +157,7 @@ public class Level12 : BaseLevel
 	{
 		moveObj.GetComponent<Animator>().enabled = true;
 		float i = 0.0f;
-		float rate = 1.0f/time;;
+		float rate = 1.0f/time;
 		Vector3 initPos = moveObj.transform.position;
 		
 		while (i < 1.0f) 

@@ -65,7 +65,7 @@ public class Level14 : BaseLevel
 	{
 		StopGame();
 		// Only the second spot counts; 12 of 15 correct gives 800.
-		int score = (int)Mathf.Lerp(0, 1000, (float)validFoodCount / foodToGenerate);
+		int score = (int)Mathf.Lerp(0, 1000, validFoodCount / foodToGenerate);
 		int starCount = 0;
 		if(score >= 700)
 		{

@@ -54,7 +54,7 @@ public class Level15 : BaseLevel
 		// ligthOff counts the appliances in the right state; 6 gives 1000 before the time factor,
 		// 4 gives 666.
 		int score = (int)Mathf.Lerp(0, 1000, ligthOff/6.0f);
-		score = (int)((float)score * finalTimeFactor);
+		score = (int)(score * finalTimeFactor);
 		int starCount = 0;
 		if(score >= 700)
 		{

@@ -85,7 +85,7 @@ public class Level16 : BaseLevel
 		// gives 500.
 		int score = (int)Mathf.Lerp(0f,1000f,solarPlaced/8f);
 		// For example, 1000 * 0.8 = 800, which is 3 stars.
-		score = (int)((float)score * diff);
+		score = (int)(score * diff);
 		int numStars;
 		if(score >= 700)
 		{

@@ -72,7 +72,7 @@ public class Level2 : BaseLevel {
         stopTimer = true;
         // The score is linear in panels placed out of 15, e.g. 11 gives 733 (3 stars), 8 gives 533
         // (2 stars), 4 gives 266 (1 star).
-        int score = (int)Mathf.Lerp(0, 1000, (float)solarPlaced / 15f);
+        int score = (int)Mathf.Lerp(0, 1000, (float)solarPlaced / totalSolar);
         int starCount;
         if (score >= 700) {
             starCount = 3;

@@ -109,7 +109,7 @@ public class Level20 : BaseLevel
 		// 10 or more e-mails give 1000 before the time factor. For example, 5 e-mails with factor
 		// 0.5 give 250.
 		int score = (int)Mathf.Lerp(0f,1000f,emailSent/10f);
-		score = (int)((float)score * diff);
+		score = (int)(score * diff);
 		int numStars;
 		if(score >= 700)
 		{

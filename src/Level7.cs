@@ -187,8 +187,8 @@ public class Level7 : BaseLevel
         float rate = Mathf.Clamp ((levelTime-(gameTime-30f)) / levelTime,0.0f,1.0f);
         // Placement share maps to 0 to 1000 points, and that total is then scaled by the time
         // rate. If totalKitCnt is 0, the division gives NaN.
-        int points = (int)Mathf.Lerp(0f, 1000f, (float)placedKitCnt/(float)totalKitCnt);
-        points = (int)((points)*rate);
+        int points = (int)Mathf.Lerp(0f, 1000f, (float)placedKitCnt/totalKitCnt);
+        points = (int)(points*rate);
         int stars;
         
         if(points >= 700)
