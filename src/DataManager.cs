@@ -158,7 +158,7 @@ public class DataManager : MonoBehaviour
     /// <summary>
     /// Reads PlayerPrefs, which are written together with the lists. Stars 3, 2 and 1 total 6.
     /// </summary>
-    public int GetAllLevelStart()
+    public int GetAllLevelStars()
     {
         int total = 0;
         for (int i = 0; i < 23; i++)

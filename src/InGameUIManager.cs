@@ -249,7 +249,7 @@ public class InGameUIManager : MonoBehaviour
 
 			yield return new WaitForSeconds (1.5f);
 
-			if (DataManager.Instance.GetAllLevelStart () == 69) {
+			if (DataManager.Instance.GetAllLevelStars () == 69) {
 				finalMessage.text = "Congratulations on understanding about earth and lets save our earth.  More coming soon...";
 			} else {
 				finalMessage.text = "Make earth even happier , complete achievements.";

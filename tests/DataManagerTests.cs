@@ -33,7 +33,7 @@ public class DataManagerTests
 		Assert.Same (relaunched, DataManager.Instance);
 		Assert.Equal (2, relaunched.GetLevelStars (3));
 		Assert.Equal (900, relaunched.GetLevelScore (3));
-		Assert.Equal (3, relaunched.GetAllLevelStart ());
+		Assert.Equal (3, relaunched.GetAllLevelStars ());
 		Assert.Equal (900, relaunched.GetAllLevelScore ());
 		Assert.Equal (1, relaunched.GetLevelState (5));
 		Assert.Equal (0, relaunched.GetLevelState (6));
