@@ -105,11 +105,11 @@ public class Level20 : BaseLevel
 	{
 		// Same time factor as elsewhere, with an offset of 4. For example, levelTime 20 and
 		// gameTime 14 give 0.5.
-		float diff = Mathf.Clamp((levelTime - (gameTime - 4)) / levelTime,0f,1f);
+		float timeFactor = Mathf.Clamp((levelTime - (gameTime - 4)) / levelTime,0f,1f);
 		// 10 or more e-mails give 1000 before the time factor. For example, 5 e-mails with factor
 		// 0.5 give 250.
 		int score = (int)Mathf.Lerp(0f,1000f,emailSent/10f);
-		score = (int)(score * diff);
+		score = (int)(score * timeFactor);
 		int numStars;
 		if(score >= 700)
 		{
