@@ -7,12 +7,12 @@ public class Level16 : BaseLevel
 	public GameObject solarPanelPrefab;
 	public Transform solarPanelRefTransform;
 	public Transform solarPanelSpawnPoint;
-	private List<Transform> solarPanels = new List<Transform>();
-	private List<bool> solarPanelsPlacedState = new List<bool>();
 	/// <summary>
 	/// Slot markers are looked up by child name "1", "2", …, so entry i is the child named i+1.
 	/// solarPanels and solarPanelsPlacedState stay index-aligned.
 	/// </summary>
+	private List<Transform> solarPanels = new List<Transform>();
+	private List<bool> solarPanelsPlacedState = new List<bool>();
 	private int solarPlaced;
 	private int totalSolar = 15;
 	private bool isSolarPanelHold;
@@ -80,12 +80,12 @@ public class Level16 : BaseLevel
 	{
 		// Time factor from 0 to 1. Any gameTime up to 9 gives the full 1. For example, levelTime
 		// 30 and gameTime 15 give (30 - 6) / 30 = 0.8.
-		float diff = Mathf.Clamp((levelTime - (gameTime - 9)) / levelTime,0f,1f);
+		float timeFactor = Mathf.Clamp((levelTime - (gameTime - 9)) / levelTime,0f,1f);
 		// Mathf.Lerp clamps t, so 8 or more placed panels already give 1000. For example, 4 placed
 		// gives 500.
 		int score = (int)Mathf.Lerp(0f,1000f,solarPlaced/8f);
 		// For example, 1000 * 0.8 = 800, which is 3 stars.
-		score = (int)(score * diff);
+		score = (int)(score * timeFactor);
 		int numStars;
 		if(score >= 700)
 		{
