@@ -65,8 +65,7 @@ public class Level18 : BaseLevel
 
 		// GetPlacedTree returns the first index without a tree, so it reaches 24 only when the
 		// first 24 places are all trees.
-		int placeTree = GetPlacedTree();
-		if(placeTree.Equals(24))
+		if(GetPlacedTree().Equals(24))
 		{
 			OnLevelOver();
 		}
